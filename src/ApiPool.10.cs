@@ -137,7 +137,7 @@ namespace Com.ZalnoVel.Net
             {
                 try
                 {
-                    f = await folder.CreateFileAsync(fileName, CreationCollisionOption.OpenIfExists);
+                    f = await folder.CreateFileAsync(fileName, CreationCollisionOption.ReplaceExisting);
                     fileStream = await f.OpenAsync(FileAccessMode.ReadWrite);
                 }
                 catch (Exception ex)
@@ -151,9 +151,9 @@ namespace Com.ZalnoVel.Net
                     await f.DeleteAsync(StorageDeleteOption.PermanentDelete);
                     return false;
                 }
-                // Copying starts at the stream's current position. The file is opened with
-                // OpenIfExists, so when an existing file is longer than the new body, its trailing
-                // bytes stay after the copied data.
+                // Copying starts at the stream's current position. The file is created with
+                // ReplaceExisting, so an older file of the same name is replaced, not overwritten
+                // in part.
                 await RandomAccessStream.CopyAsync(responseStream.AsInputStream(), fileStream);
                 await fileStream.FlushAsync();
             }

@@ -141,27 +141,6 @@ namespace Com.ZalnoVel.Net
         #endregion
 
         #region shelf
-        //书架：添加书目
-        public async Task<HttpRes> ShelfAdd(string sdID, int rpID, int bookID)
-        {
-            // Shelf calls construct Client with true, unlike most other calls here; sdID is not
-            // used in the request.
-            Client client = new Client(true);
-            var url = string.Format(AP_REQ_SHELF_ADD, rpID, bookID);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
-            return res;
-        }
-        //书架：获取书目
-        public async Task<HttpRes> ShelfGetBookList(uint rpID, bool bDeleted)
-        {
-            var client = new Client(true);
-            // bDeleted is formatted into the URL as "True" or "False".
-            var url = string.Format(AP_REQ_SHELF_GET_BOOK_LIST, rpID, bDeleted);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
-            return res;
-        }
         //书架：删除书目
         public async Task<HttpRes> ShelfDeleteBook(uint rpID, uint bookID)
         {
@@ -174,24 +153,6 @@ namespace Com.ZalnoVel.Net
         #endregion
 
         #region COMMENT
-        //评论：获取本评论的基本信息
-        public async Task<HttpRes> CommentGetBasicInfo(string commentID)
-        {
-            var client = new Client();
-            var url = string.Format(AP_REQ_COMMENT_GET_BASIC_INFO, commentID);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
-            return res;
-        }
-        //评论：查询本书对应的评分情况
-        public async Task<HttpRes> CommentGetBookRateInfo(uint rpID, uint bookID)
-        {
-            var client = new Client();
-            var url = string.Format(AP_REQ_COMMENT_GET_BOOK_RATE_INFO, rpID, bookID);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
-            return res;
-        }
         //根据图书ID获取评论列表
         public async Task<HttpRes> CommentGetListByBook(uint rpID, uint bookID, uint pageIndex, uint pageSize)
         {
@@ -221,25 +182,6 @@ namespace Com.ZalnoVel.Net
 			var res = await Parse(response1);
             return res;
         }
-        //发新的评论
-        public async Task<HttpRes> CommentPost(uint rpID, uint bookID, int type, string posterID, string title, string content, string rate)
-        {
-            var client = new Client();
-            var url = AP_REQ_COMMENT_POST;
-            var request = new List<KeyValuePair<string, string>>();
-            request.Add(new KeyValuePair<string, string>("rpID", "1256550917"));
-            request.Add(new KeyValuePair<string, string>("userId", auth.UserID));
-            request.Add(new KeyValuePair<string, string>("userName", "test_name"));
-            request.Add(new KeyValuePair<string, string>("userPhoto", "www.test.com/photos/name.jpg"));
-            request.Add(new KeyValuePair<string, string>("level", "3"));
-            request.Add(new KeyValuePair<string, string>("bookId", "b735dbc3ae87348f29c2416afd12974917f4a160"));
-            // Comments are posted without OAuth, unlike the other authenticated calls; the body
-            // holds only the fields listed above, and the method parameters other than the user id
-            // do not reach the request.
-            var response1 = await client.PostWithoutOAuth(url, request);
-            var res = await Parse(response1);
-            return res;
-        }
         #endregion
 
         #region CLIENT
@@ -253,9 +195,9 @@ namespace Com.ZalnoVel.Net
             req.Add(new KeyValuePair<string, string>("publicKey", publicKey));
 
             Debug.WriteLine("ClientLoginAsync ...");
-            // Login goes through Post, which unlike PostWithoutOAuth is the authenticated path
+            // Login goes through PostWithOAuth, which unlike PostWithoutOAuth is the authenticated path
             // used by the other client and device calls.
-            var response1 = await client.Post(url, req);
+            var response1 = await client.PostWithOAuth(url, req);
             var res = await Parse(response1);
             return res;
         }
@@ -272,7 +214,7 @@ namespace Com.ZalnoVel.Net
             request.Add(new KeyValuePair<string, string>("bOffline", bOffline.ToString()));
 
             Debug.WriteLine("ClientConnectRegisterAsync ...");
-            var response1 = await client.Post(url, request);
+            var response1 = await client.PostWithOAuth(url, request);
             var res = await Parse(response1);
             return res;
         }
@@ -325,7 +267,7 @@ namespace Com.ZalnoVel.Net
             var url = AP_REQ_URL_DEVICE_CHALLENGE;
             var request = new List<KeyValuePair<string, string>>();
             request.Add(new KeyValuePair<string, string>("devicetype", devicetype));
-            var response = await client.Post(url, request);
+            var response = await client.PostWithOAuth(url, request);
             var res = await Parse(response);
             return res;
         }
@@ -344,31 +286,6 @@ namespace Com.ZalnoVel.Net
             // The whole body is written through SaveStreamToFile, which replaces any existing file
             // with the same name.
             return await SaveStreamToFile(stream, folder, fileName);
-        }
-
-        public async Task<bool> SaveStreamToFile(Stream responseStream, StorageFolder folder, string fileName)
-        {
-            // ReplaceExisting means a file of the same name in the folder is overwritten, not
-            // appended to or renamed.
-            StorageFile file = await folder.CreateFileAsync(fileName, CreationCollisionOption.ReplaceExisting).AsTask().ConfigureAwait(false);
-            var buffer = new byte[1024];
-            // The first read happens before the output stream is opened; if the source is empty
-            // the loop never runs and an empty file is left, yet the method still reports true.
-            var flag = responseStream.Read(buffer, 0, 1024);
-            Stream outputStream = await file.OpenStreamForWriteAsync();
-            // Read returns 0 only at end of stream, so the loop copies chunks of at most 1024
-            // bytes until the source is exhausted; only the first flag bytes of the buffer are
-            // valid each time.
-            while (flag > 0)
-            {
-                outputStream.Write(buffer, 0, flag);
-                flag = responseStream.Read(buffer, 0, 1024);
-            }
-            // Flush before Dispose so buffered bytes reach the file; an exception during the copy
-            // skips both lines.
-            outputStream.Flush();
-            outputStream.Dispose();
-            return true;
         }
         public async Task<HttpRes> DeviceLogin(string deviceChallenge, BCX509Cert cert, string eKeyPwd)
         {
@@ -397,7 +314,7 @@ namespace Com.ZalnoVel.Net
             req.Add(new KeyValuePair<string, string>("signature", strEncryptedData));
 
             Debug.WriteLine("DeviceLogin ...");
-            var response1 = await client.Post(url, req);
+            var response1 = await client.PostWithOAuth(url, req);
             var res = await Parse(response1);
             return res;
         }
@@ -445,19 +362,5 @@ namespace Com.ZalnoVel.Net
             return res;
         }
         #endregion
-
-        /// <summary>
-        /// Wraps any response as status code plus raw body text; non-success codes are not treated
-        /// as errors here, so callers must check statusCode themselves.
-        /// </summary>
-        public static async Task<HttpRes> Parse(HttpResponseMessage response)
-        {
-            HttpRes res = new HttpRes();
-            res.statusCode = (int)response.StatusCode;
-            // The body is read even for error statuses so callers still get the server's message.
-            var content = await response.Content.ReadAsStringAsync();
-            res.resString = content;
-            return res;
-        }
     }
 }

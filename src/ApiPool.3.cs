@@ -7,72 +7,7 @@ namespace Com.ZalnoVel.Net
 {
     public partial class ApiPool
     {
-        /// <summary>
-        /// 获取用户令牌
-        /// </summary>
-        /// <param name="userName">用户名</param>
-        /// <param name="password">密码</param>
-        /// <param name="challenge">授权挑战码</param>
-        /// <returns></returns>
-        public async Task<HttpRes> GetUserToken(string userName, string password, string challenge)
-        {
-            Client cli = new Client();
-            var sigArg = new List<KeyValuePair<string, string>>();
-            // The challenge is prepended to the password before RSA encryption, so a login needs a
-            // fresh challenge from the system-token request.
-            string rsapwd = BCCryptoAlgorithm.RSAEncrypt(challenge + password);
-            // The signed string concatenates name=value pairs in alphabetical key order with no
-            // separators, and it uses the encrypted password, not the plain one; changing the
-            // order, the key names or the value used for pwd yields a different HMAC than the one
-            // sent in "sig".
-            string sigStr = "appkey=" + APP_KEY + "pwd=" + rsapwd + "token=" + challenge + "username=" + userName;
-
-            string sig = BCCryptoAlgorithm.HMAC_SHA1_HEX(sigStr, APP_SECRET_KEY);
-
-            // The posted fields must carry the same values that went into sigStr; the order they
-            // are added in here does not affect the signature.
-            sigArg.Add(new KeyValuePair<string, string>("appkey", APP_KEY));
-            sigArg.Add(new KeyValuePair<string, string>("username", userName));
-            sigArg.Add(new KeyValuePair<string, string>("pwd", rsapwd));
-            sigArg.Add(new KeyValuePair<string, string>("token", challenge));
-            sigArg.Add(new KeyValuePair<string, string>("sig", sig));
-            return await Parse(await cli.PostWithoutOAuth(AP_REQ_URL_AUTH_USER_TOKEN, sigArg));
-        }
         
-        /// <summary>
-        /// 获取系统令牌 
-        /// </summary>
-        /// <returns></returns>
-        public static async Task<bool> GetSystemToken()
-        {
-            HttpRes res = await Instance.GetSystemTokenHttpResponse();
-            string error = res["error"];
-            bool isSuccess = false;
-            // Success requires both an OK HTTP status and no "error" field; a 200 reply carrying
-            // an error still counts as failure and leaves the shared data untouched.
-            if (res.IsOk && error == null)
-            {
-                // The success flag is set before the response is copied into the shared
-                // ApiPoolData instance.
-                Common.ApiPoolData.Instance.IsGetSystemTokenSuccess = true;
-                res.CopyTo(Common.ApiPoolData.Instance);
-                isSuccess = true;
-            }
-            return isSuccess;
-        }
-        /// <summary>
-        /// 获取系统令牌
-        /// </summary>
-        /// <returns></returns>
-        async Task<HttpRes> GetSystemTokenHttpResponse()
-        {
-            Client cli = new Client();
-            var sigArg = new List<KeyValuePair<string, string>>();
-            sigArg.Add(new KeyValuePair<string, string>("appkey", APP_KEY));
-            // Only the app key is sent and the request goes without OAuth, since this call is what
-            // obtains the system token and challenge.
-            return await Parse(await cli.PostWithoutOAuth(AP_REQ_URL_AUTH_CHALLENGE, sigArg));
-        }
 
 
         #region 更新服务

@@ -1,4 +1,3 @@
-using BC;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Windows.Networking;
-using Windows.Networking.Sockets;
 using Com.ZalnoVel.Common;
 
 

@@ -4,13 +4,11 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Windows.Storage.Streams;
-using Windows.Web.Http;
 using Windows.Storage;
 using Com.ZalnoVel.Data;
 using Windows.Data.Json;
 using Com.ZalnoVel.Core;
 using Com.ZalnoVel.Helper;
-using Windows.Data.Xml.Dom;
 
 #endregion
 
@@ -150,24 +148,37 @@ namespace Com.ZalnoVel.Net
         /// </summary>
         private const string AP_REQ_URL_NEW_AUTHOR_NEWEST_BOOK = "sdlqidian.qidianapi.toplist.getnewauthorlist";
 
+        private const string AP_REQ_URL_ACCOUNT_APP_LOGIN = "sdl.Cloudary_OpenApi.account.applogin";
+        private const string AP_REQ_URL_BOOK_GET_DOWNLOADLIST = "sdl.Cloudary_OpenApi.book.getdownloadlist";
+        private const string AP_REQ_URL_DEVICE_CHALLENGE = AP_REQ_URL_DEVICE_GET_CHALLENGE;
+
+        // Client.Get addresses; placeholders follow the argument order of each string.Format call
+        private const string AP_REQ_ORDER_DO_AUTO_PAY_BY_BOOK = AP_REQ_URL_ORDER_DO_AUTOPAY_BY_BOOKID + "?rpid={0}&bookid={1}";
+        private const string AP_REQ_ORDER_CANCEL_AUTO_PAY_BY_BOOK = AP_REQ_URL_ORDER_CANCEL_AUTOPAY + "?rpid={0}&bookid={1}";
+        private const string AP_REQ_ORDER_GET_AUTO_PAY_STATUS_BY_BOOK = AP_REQ_URL_ORDER_GET_AUTOPAY_STATUS + "?rpid={0}&bookid={1}";
+        private const string AP_REQ_ORDER_SET_AUTO_PAY_STATUS_BY_BOOK = AP_REQ_URL_ORDER_SET_AUTOPAY_STATUS + "?rpid={0}&bookid={1}";
+        private const string AP_REQ_ORDER_GET_MULTI_CHAPTER_INFO = AP_REQ_URL_ORDER_GET_MULTI_CHAPTER_INFO + "?rpid={0}&bookid={1}&chapterids={2}";
+        private const string AP_REQ_ORDER_GET_UNPAID_CHAPTER_INFO = AP_REQ_URL_ORDER_GET_UNPAID_CHAPTER_INFO + "?rpid={0}&bookid={1}";
+        private const string AP_REQ_ORDER_GET_UNPAID_CHAPTER_INFO_NEW = AP_REQ_URL_ORDER_GET_UNPAID_CHAPTER_INFO_N + "?rpid={0}&bookid={1}&startchapterid={2}";
+        private const string AP_REQ_ORDER_GET_USER_BALANCE = AP_REQ_URL_ORDER_GET_USER_BALANCE;
+        private const string AP_REQ_ORDER_GET_ALL_CHAPTER = AP_REQ_URL_ORDER_ORDER_ALL_CHAPTER + "?rpid={0}&bookid={1}";
+        private const string AP_REQ_ORDER_BUY_CHAPTER_ALL = AP_REQ_URL_ORDER_ORDER_MULTI_CHAPTER + "?rpid={0}&bookid={1}&chapterids={2}";
+        private const string AP_REQ_ORDER_BUY_CHAPTER_ALL_NEW = AP_REQ_URL_ORDER_ORDER_MULTI_CHAPTER_NEW + "?rpid={0}&bookid={1}&startchapterid={2}&chapternum={3}";
+        private const string AP_REQ_SHELF_DELETE_BOOK = AP_REQ_URL_SHELF_DELETE + "?rpid={0}&bookid={1}";
+        private const string AP_REQ_COMMENT_GET_LIST_BY_BOOK = AP_REQ_URL_COMMENT_GET_LIST_BY_BOOK + "?bookid={0}&rpid={1}&pageindex={2}&pagesize={3}";
+        private const string AP_REQ_COMMENT_GET_LIST_BY_SDID = AP_REQ_URL_COMMENT_GET_LIST_BY_USER + "?pageindex={0}&pagesize={1}";
+        private const string AP_REQ_COMMENT_GET_REPLY_LLIST = AP_REQ_URL_COMMENT_GET_REPLY_LIST + "?commentid={0}&pageindex={1}&pagesize={2}";
+        private const string AP_REQ_CLIENT_LOGIN = AP_REQ_URL_CLIENT_LOGIN;
+        private const string AP_REQ_CLIENT_CONNECT_REGISTER = AP_REQ_URL_CLIENT_MOBILE_REG;
+        private const string AP_REQ_USER_GET_INFO = AP_REQ_URL_USER_GET_USERINFO;
+        private const string AP_REQ_TIPS_GET_LIST = AP_REQ_URL_TIPS_GET_LIST;
+        private const string AP_REQ_RECOMMAND_INTEREST_BOOK_LIST = AP_REQ_URL_RECOMMEND_INTELI_BOOKLIST + "?inbooklist={0}&type={1}&count={2}&pageindex={3}&pagesize={4}";
+        private const string AP_REQ_TOPLIST_GET_TOPLIST_SIZE = AP_REQ_URL_TOPLIST_GET_LIST_WITH_N_TOP + "?size={0}";
+        private const string AP_REQ_CATEGORY_GET_TOPLIST = AP_REQ_URL_CATEGORY_GET_LIST_WITH_N_TOP + "?cateid={0}&size={1}&csize={2}";
+        private const string AP_REQ_NREWEST_BOOK_LIST = AP_REQ_URL_PUBLIC_NEWEST_BOOK + "?p_no={0}&p_size={1}";
+        private const string AP_REQ_NREWEST_AUTHOR_BOOK_LIST = AP_REQ_URL_NEW_AUTHOR_NEWEST_BOOK + "?p_no={0}&p_size={1}";
+
         #endregion
-
-        private static ApiPool instance;
-
-        /// <summary>
-        ///     单例实例
-        /// </summary>
-        public static ApiPool Instance
-        {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = new ApiPool();
-                }
-                return instance;
-            }
-        }
 
         /// <summary>
         ///     简易URL字符转义

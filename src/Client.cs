@@ -12,6 +12,20 @@ namespace Com.ZalnoVel.Net
     {
         private const string OAUTH_HOST = "http://api.bookstore.example";
 
+        private readonly bool withSDID;
+
+        public Client() : this(false)
+        {
+        }
+
+        /// <summary>
+        /// withSDID: Get also sends the current user's sdid.
+        /// </summary>
+        public Client(bool withSDID)
+        {
+            this.withSDID = withSDID;
+        }
+
         private string GetPostParam(List<KeyValuePair<string, string>> paramMap)
         {
             string postParam = String.Empty;
@@ -54,6 +68,32 @@ namespace Com.ZalnoVel.Net
             {
                 CrashReportTrace.WriteException(e);
                 return null;
+            }
+            catch (Exception e)
+            {
+                CrashReportTrace.WriteException(e);
+                return null;
+            }
+        }
+
+        public Task<HttpResponseMessage> Get(string url)
+        {
+            url += (url.Contains("?") ? "&" : "?") + "oauth_token=" + Uri.EscapeDataString(ApiPoolData.Instance.OauthAccessToken);
+            if (withSDID)
+            {
+                url += "&sdid=" + Uri.EscapeDataString(ApiPoolData.Instance.SDID);
+            }
+            return GetWithoutToken(url);
+        }
+
+        public async Task<HttpResponseMessage> GetWithoutToken(string url)
+        {
+            HttpClient httpClient = new HttpClient();
+            httpClient.MaxResponseContentBufferSize = int.MaxValue;
+
+            try
+            {
+                return await httpClient.GetAsync(new Uri(OAUTH_HOST + "/" + url));
             }
             catch (Exception e)
             {

@@ -19,6 +19,10 @@ namespace Com.ZalnoVel.Net
 
         public int Code { get; set; }
 
+        public int Status { get; set; }
+
+        public object Contents { get; set; }
+
         internal JsonObject Json{ get; set; }
 
         public string this[string key]

@@ -1,0 +1,7 @@
+namespace Com.ZalnoVel.Common
+{
+    public static class GlobleData
+    {
+        public static bool isNetworkOK;
+    }
+}
