@@ -84,9 +84,7 @@ namespace Com.ZalnoVel.Net
             dataList.Add(new KeyValuePair<string, string>("pageIndex", pageIndex.ToString()));
             dataList.Add(new KeyValuePair<string, string>("pageSize", pageSize.ToString()));
 
-            // This posts to the same top-list endpoint as GetTopList, sending pageIndex and
-            // pageSize where that method sends size.
-            HttpResponseMessage res = await client.PostWithOAuth(ApiPool.AP_REQ_URL_TOPLIST_GET_LIST_WITH_N_TOP, dataList);
+            HttpResponseMessage res = await client.PostWithOAuth(ApiPool.AP_REQ_URL_CATEGORY_GET_LIST, dataList);
             return await ApiPool.Parse(res);
         }
         #endregion
@@ -100,20 +98,20 @@ namespace Com.ZalnoVel.Net
         {
             try
             {
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
                 // The whole request, including reading the body, must finish within 3 seconds, or
                 // a cancellation is thrown and handled below.
                 client.Timeout = TimeSpan.FromMilliseconds(3 * 1000);
                 // The response body is buffered in memory up to this many bytes. A larger download
                 // throws, which is logged and reported as false.
                 client.MaxResponseContentBufferSize = 500000;
-                HttpResponseMessage httpres = await client.GetAsync(url);
+                using HttpResponseMessage httpres = await client.GetAsync(url);
                 // A non-success status returns false without logging, while network and storage
                 // failures are logged before returning false.
                 if (!httpres.IsSuccessStatusCode)
                     return false;
 
-                Stream responseStream = await httpres.Content.ReadAsStreamAsync();
+                using Stream responseStream = await httpres.Content.ReadAsStreamAsync();
 
                 return await this.SaveStreamToFile(responseStream, folder, fileName);
             }

@@ -275,14 +275,14 @@ namespace Com.ZalnoVel.Net
         {
             HttpClientHandler handler1 = new HttpClientHandler();
             handler1.ClientCertificateOptions = ClientCertificateOption.Manual;
-            HttpClient httpsClient = new HttpClient(handler1);
-            var response = await httpsClient.GetAsync(url).ConfigureAwait(false);
+            using HttpClient httpsClient = new HttpClient(handler1);
+            using var response = await httpsClient.GetAsync(url).ConfigureAwait(false);
             // Any non-2xx status returns false without creating or touching a file in the folder.
             if (!response.IsSuccessStatusCode)
             {
                 return false;
             }
-            var stream = await response.Content.ReadAsStreamAsync().ConfigureAwait(false);
+            using var stream = await response.Content.ReadAsStreamAsync().ConfigureAwait(false);
             // The whole body is written through SaveStreamToFile, which replaces any existing file
             // with the same name.
             return await SaveStreamToFile(stream, folder, fileName);

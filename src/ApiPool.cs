@@ -396,13 +396,13 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
                 if (ret2.Status == 0)
                 {
-                    ret = await ClientGetVersionInfo(data);
+                    ret = await SearchNewVersionInfo(uid, email, currVersion, url);
                 }
             }
 
@@ -446,7 +446,7 @@ namespace Com.ZalnoVel.Net
                     // 已经获得系统级令牌
                 default:
                     // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-                    if (ret.Status == 110)
+                    if (code == 401)
                     {
                         // 重新获取授权令牌信息。
                         HttpRes ret2 = await GetSystemToken();
@@ -489,7 +489,7 @@ namespace Com.ZalnoVel.Net
                 Status = code == 200 ? 0 : -1,
                 Contents = data
             };	// 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if ((int)ret.Status == 900)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -539,7 +539,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -588,7 +588,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-           if (ret.Status == 900)
+           if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -629,7 +629,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 900)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -673,7 +673,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 900)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -733,7 +733,7 @@ namespace Com.ZalnoVel.Net
                 Status = code == 200 ? 0 : -1,
                 Contents = data
             };	// 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-          if (ret.Status == 110)
+          if (code == 401)
           {
               // 重新获取授权令牌信息。
               HttpRes ret2 = await GetSystemToken();
@@ -791,6 +791,7 @@ namespace Com.ZalnoVel.Net
                                     "pagesize="+Uri.EscapeDataString(pageSize.ToString()),
                                     "rpid="+Uri.EscapeDataString(rpID),
                                     "billingtype="+Uri.EscapeDataString(billingType),
+                                    "level="+Uri.EscapeDataString(level),
                                     "categoryid="+Uri.EscapeDataString(categoryID),
                                     "lengthtype="+Uri.EscapeDataString(length),
                                     "booktype="+Uri.EscapeDataString(bookType),
@@ -812,7 +813,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -856,7 +857,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -899,7 +900,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -948,7 +949,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -997,7 +998,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -1043,7 +1044,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -1089,7 +1090,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -1135,7 +1136,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -1181,7 +1182,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -1227,7 +1228,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -1275,7 +1276,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -1321,7 +1322,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -1367,7 +1368,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -1413,7 +1414,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();
@@ -1455,7 +1456,7 @@ namespace Com.ZalnoVel.Net
                 Contents = data
             };
             // 登录通行证错误，一般判定为401错误。重新请求授权令牌吧，哈哈。
-            if (ret.Status == 110)
+            if (code == 401)
             {
                 // 重新获取授权令牌信息。
                 HttpRes ret2 = await GetSystemToken();

@@ -53,7 +53,7 @@ namespace Com.ZalnoVel.Net
         {
             Uri reqUri = new Uri(host);
 
-            HttpClient httpClient = new HttpClient();
+            using HttpClient httpClient = new HttpClient();
 
             try
             {
@@ -88,7 +88,7 @@ namespace Com.ZalnoVel.Net
 
         public async Task<HttpResponseMessage> GetWithoutToken(string url)
         {
-            HttpClient httpClient = new HttpClient();
+            using HttpClient httpClient = new HttpClient();
             httpClient.MaxResponseContentBufferSize = int.MaxValue;
 
             try
@@ -106,7 +106,7 @@ namespace Com.ZalnoVel.Net
         {
             Uri reqUri = new Uri(OAUTH_HOST);
 
-            HttpClient httpClient = new HttpClient();
+            using HttpClient httpClient = new HttpClient();
             httpClient.MaxResponseContentBufferSize = int.MaxValue;
             Random rd = new Random();
             int nonceMult = rd.Next(1000000000);           

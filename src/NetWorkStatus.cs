@@ -5,6 +5,7 @@ using System;
 using System.IO.IsolatedStorage;
 using Com.ZalnoVel.Common;
 using Com.ZalnoVel.Common.Util;
+using Com.ZalnoVel.Common.Crash;
 
 
 namespace Com.ZalnoVel.Net
@@ -67,6 +68,7 @@ namespace Com.ZalnoVel.Net
             }
             catch (Exception ex)
             {
+                CrashReportTrace.WriteException(ex);
             }
         }
 

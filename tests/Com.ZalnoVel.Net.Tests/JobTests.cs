@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using BCCrypto;
 using Com.ZalnoVel.Common;
 using Com.ZalnoVel.Data;
+using Com.ZalnoVel.Helper;
 using Windows.ApplicationModel.Background;
 using Windows.Storage;
 using Xunit;
@@ -139,6 +140,9 @@ namespace Com.ZalnoVel.Net.Tests
             var sent = Sent(await pool.SearchNewVersionInfo("u2", "u2@example.org", "14", "http://api.bookstore.example/update/check"), "check");
             Assert.Equal(("u2", "u2@example.org", "14"), (sent["uid"], sent["email"], sent["curr_version"]));
             Assert.Equal(32, sent["job_id"].Length);
+
+            LocalSettingsHelper.GetSystemAccountContainer().Values["AccessToken"] = "expired-token";
+            Assert.Equal("u3", Sent(await pool.SearchNewVersionInfo("u3", "u3@example.org", "15", "http://api.bookstore.example/update/check"), "check")["uid"]);
         }
 
         [Fact]
@@ -159,7 +163,7 @@ namespace Com.ZalnoVel.Net.Tests
             Assert.Equal(("5", "6", "7"), (nTop["cateid"], nTop["size"], nTop["csize"]));
             HttpRes list = Echo(await pool.GetList("8", "9", "10"), Api + "category.getcatewithntop");
             Assert.Equal(("8", "9", "10"), (list["cateid"], list["size"], list["csize"]));
-            HttpRes paged = Echo(await pool.GetCategoryList(2, 30), Api + "toplist.getlistwithntop");
+            HttpRes paged = Echo(await pool.GetCategoryList(2, 30), Api + "category.getlist");
             Assert.Equal(("2", "30"), (paged["pageIndex"], paged["pageSize"]));
         }
 
@@ -201,7 +205,7 @@ namespace Com.ZalnoVel.Net.Tests
             var simple = Sent(await pool.SearchSimpleSearch("dragon", 1, 20, "fantasy", "epic", "Li", "Dragon", "House", true, 2), Api + "search.simplesearch");
             Assert.Equal(("dragon", "fantasy", "Li", "true", "2"), (simple["key"], simple["categoryname"], simple["authorname"], simple["bVIP"], simple["bookstatus"]));
             var full = Sent(await pool.SearchBook("sea", "author", 2, 10, "7", "1", "2", "30", "0", "1", "12", "1", "2"), Api + "search.searchbook");
-            Assert.Equal(("sea", "author", "7", "30", "1"), (full["key"], full["scope"], full["rpid"], full["categoryid"], full["lengthtype"]));
+            Assert.Equal(("sea", "author", "7", "2", "30", "1"), (full["key"], full["scope"], full["rpid"], full["level"], full["categoryid"], full["lengthtype"]));
             Assert.Equal("dra", Sent(await pool.SearchAutoComplete("dra"), Api + "search.autocomplete")["key"]);
 
             HttpRes byName = Echo(await ApiPool.GetBookSearch("moon", "sf", "space", "Wu", "Moon", "Press", true, 1, 20u, 3u), Api + "search.simplesearch");

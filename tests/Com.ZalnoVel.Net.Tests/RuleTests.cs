@@ -15,7 +15,7 @@ namespace Com.ZalnoVel.Net.Tests
         private readonly ApiPool pool = ApiPool.Instance;
 
         [Fact]
-        public async Task A_stored_system_token_the_service_did_not_issue_is_refused_by_every_kind_of_call()
+        public async Task A_stored_system_token_the_service_did_not_issue_is_refused_by_signed_calls_and_renewed_by_token_calls()
         {
             await LogIn("uma");
             LocalSettingsHelper.GetSystemAccountContainer().Values["AccessToken"] = "forged-token";
@@ -25,8 +25,8 @@ namespace Com.ZalnoVel.Net.Tests
                 Assert.Equal((false, -1, 401), (signed.IsOk, signed.ReturnCode, signed.Code));
                 HttpRes byGet = await pool.OrderGetUserBalance();
                 Assert.Equal((false, 401), (byGet.IsOk, byGet.Code));
-                HttpRes old = await pool.CategoryGetList();
-                Assert.Equal((-1, ""), (old.Status, old.Contents));
+                Sent(await pool.CategoryGetList(), "sdl.Cloudary_OpenApi.category.getlist");
+                Assert.NotEqual("forged-token", ApiPoolData.Instance.OauthAccessToken);
             }
             finally
             {
