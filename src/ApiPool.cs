@@ -206,33 +206,33 @@ namespace Com.ZalnoVel.Net
             string url = function + "?" + string.Join("&", set);
 
             string json = await DeviceHelper.Get(url);
-            JsonObject json2 = JsonObject.Parse(json);
-            var t = new HttpRes
+            JsonObject jsonReply = JsonObject.Parse(json);
+            var authRes = new HttpRes
             {
-                Status = (int) json2.GetValue("code").GetNumber()
+                Status = (int) jsonReply.GetValue("code").GetNumber()
             };
-            t.Status = t.Status == 200 ? 0 : -1;
+            authRes.Status = authRes.Status == 200 ? 0 : -1;
 
-            switch (t.Status)
+            switch (authRes.Status)
             {
                     // 正常
                 case 0:
-                    JsonObject outcome = json2.GetValue("data").GetObject();
-                    string str = outcome.GetValue("access_token").GetString();
+                    JsonObject tokenData = jsonReply.GetValue("data").GetObject();
+                    string accessToken = tokenData.GetValue("access_token").GetString();
 
                     ApplicationDataContainer localSettings = LocalSettingsHelper.GetSystemAccountContainer();
 
-                    localSettings.Values["AccessToken"] = str;
-                    t.Contents = str;
+                    localSettings.Values["AccessToken"] = accessToken;
+                    authRes.Contents = accessToken;
 
                     break;
                     // 内部错误
                 default:
-                    t.Contents = json2.GetValue("message").GetString();
+                    authRes.Contents = jsonReply.GetValue("message").GetString();
                     break;
             }
 
-            return t;
+            return authRes;
         }
 
         /// <summary>
@@ -263,26 +263,26 @@ namespace Com.ZalnoVel.Net
         {
             string url = AP_REQ_URL_AUTH_CHALLENGE;
             string json = await DeviceHelper.Get(url);
-            JsonObject json2 = JsonObject.Parse(json);
-            var t = new HttpRes
+            JsonObject jsonReply = JsonObject.Parse(json);
+            var authRes = new HttpRes
             {
-                Status = (int) json2.GetValue("code").GetNumber()
+                Status = (int) jsonReply.GetValue("code").GetNumber()
             };
-            t.Status = t.Status == 200 ? 0 : -1;
+            authRes.Status = authRes.Status == 200 ? 0 : -1;
 
-            switch (t.Status)
+            switch (authRes.Status)
             {
                     // 正常
                 case 0:
-                    JsonObject data = json2.GetValue("data").GetObject();
-                    t.Contents = data.GetValue("challenge").GetString();
+                    JsonObject data = jsonReply.GetValue("data").GetObject();
+                    authRes.Contents = data.GetValue("challenge").GetString();
                     break;
                     // 内部错误
                 default:
-                    t.Contents = json2.GetValue("message").GetString();
+                    authRes.Contents = jsonReply.GetValue("message").GetString();
                     break;
             }
-            return t;
+            return authRes;
         }
 
         /// <summary>
@@ -297,7 +297,7 @@ namespace Com.ZalnoVel.Net
 
             string function1 = function;
 
-            HttpRes t = null;
+            HttpRes authRes = null;
 
             if (userName != null && password != null)
             {
@@ -313,16 +313,16 @@ namespace Com.ZalnoVel.Net
                                                };
                 string url = function1 + "?" + string.Join("&", set);
                 string json = await DeviceHelper.Get(url);
-                JsonObject json2 = JsonObject.Parse(json);
+                JsonObject jsonReply = JsonObject.Parse(json);
 
-                t = new HttpRes();
-                t.Status = (int) json2.GetValue("code").GetNumber();
-                t.Status = (t.Status == 200) ? 0 : -1;
+                authRes = new HttpRes();
+                authRes.Status = (int) jsonReply.GetValue("code").GetNumber();
+                authRes.Status = (authRes.Status == 200) ? 0 : -1;
 
-                switch (t.Status)
+                switch (authRes.Status)
                 {
                     case 0:    //正常
-                        JsonObject data = json2.GetValue("data").GetObject();
+                        JsonObject data = jsonReply.GetValue("data").GetObject();
                         Auth auth = new Auth
                         {
                             Success = true,
@@ -339,18 +339,18 @@ namespace Com.ZalnoVel.Net
                         auth.SaveAccount();
 
 
-                        t.Contents = auth;
+                        authRes.Contents = auth;
                         break;
 
                     default://内部错误
-                        t.Contents = json2.GetValue("message").GetString();
+                        authRes.Contents = jsonReply.GetValue("message").GetString();
                         break;
 
                 }
             }
             else
             {
-                t = new HttpRes
+                authRes = new HttpRes
                 {
                     Status = -1,
                     Contents = "No User Error",
@@ -358,7 +358,7 @@ namespace Com.ZalnoVel.Net
 
             }
 
-            return t;
+            return authRes;
         }
 
         /// <summary>
@@ -373,8 +373,8 @@ namespace Com.ZalnoVel.Net
 
             string jobid = Guid.NewGuid().ToString("N");
 
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {
                                     "access_token="+Uri.EscapeDataString(token),
                                     "uid="+Uri.EscapeDataString(uid),
@@ -418,8 +418,8 @@ namespace Com.ZalnoVel.Net
             const string function = AP_REQ_URL_CLIENT_GET_VERSIONINFO;
             const string version = "1.0";
 
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            var token = (string) localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            var token = (string) systemAccount.Values["AccessToken"];
             string[] set =
             {
                 "access_token=" + Uri.EscapeDataString(token),
@@ -470,8 +470,8 @@ namespace Com.ZalnoVel.Net
             const string function = AP_REQ_URL_CATEGORY_GET_LIST;
             string jobid = Guid.NewGuid().ToString("N");
 
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {
                                     "access_token="+Uri.EscapeDataString(token),
                                     "job_id="+Uri.EscapeDataString(jobid)
@@ -514,8 +514,8 @@ namespace Com.ZalnoVel.Net
             const string function = AP_REQ_URL_CATEGORY_GET_BOOKLIST;
             string jobid = Guid.NewGuid().ToString("N");
 
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
 
             string[] set = {
                                     "access_token="+Uri.EscapeDataString(token),
@@ -559,8 +559,8 @@ namespace Com.ZalnoVel.Net
         public async Task<HttpRes> CategoryGetSubCategoryByPID(string parentID)
         {
             const string function = AP_REQ_URL_CATEGORY_GET_SUBCATEBYID;
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {                                                  
                                     "access_token="+Uri.EscapeDataString(token)                                                      
                                                      };
@@ -610,8 +610,8 @@ namespace Com.ZalnoVel.Net
             const string function = AP_REQ_URL_TOPLIST_GET_LIST;
             string jobid = Guid.NewGuid().ToString("N");
 
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {                                                  
                                     "access_token="+Uri.EscapeDataString(token)
                                                      };
@@ -651,8 +651,8 @@ namespace Com.ZalnoVel.Net
         {
             const string function = AP_REQ_URL_TOPLIST_GET_BOOKLIST;
             string jobid = Guid.NewGuid().ToString("N");
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {
                                     "access_token="+Uri.EscapeDataString(token),
                                     "toplistid="+Uri.EscapeDataString(topListID),
@@ -704,8 +704,8 @@ namespace Com.ZalnoVel.Net
             const string function = AP_REQ_URL_SEARCH_SIMPLE_SEARCH;
             string jobid = Guid.NewGuid().ToString("N");
 
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {
                                     "access_token="+Uri.EscapeDataString(token),
                                     "job_id="+Uri.EscapeDataString(jobid),
@@ -780,8 +780,8 @@ namespace Com.ZalnoVel.Net
             const string function = AP_REQ_URL_SEARCH_BOOK;
             string jobid = Guid.NewGuid().ToString("N");
 
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {
                                     "access_token="+Uri.EscapeDataString(token),
                                     "job_id="+Uri.EscapeDataString(jobid),
@@ -836,8 +836,8 @@ namespace Com.ZalnoVel.Net
             const string function = AP_REQ_URL_SEARCH_AUTOCOMPLETE;
             string jobid = Guid.NewGuid().ToString("N");
 
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {
                                     "access_token="+Uri.EscapeDataString(token),
                                     "job_id="+Uri.EscapeDataString(jobid),
@@ -924,8 +924,8 @@ namespace Com.ZalnoVel.Net
         public async Task<HttpRes> BookGetVipchapterInfo(string sdId, int rpId, int bookId, int pageIndex,int pageSize,bool bCompress)
         {
             const string function = AP_REQ_URL_BOOK_GET_VIP_CHAPTER_INFO;
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
 
             string[] set = {
                                        "access_token="+Uri.EscapeDataString(token),
@@ -973,8 +973,8 @@ namespace Com.ZalnoVel.Net
         {
             const string function = AP_REQ_URL_FEEDBACK;
 
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            var token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            var token = (string)systemAccount.Values["AccessToken"];
             string[] set =
             {
                "access_token=" + Uri.EscapeDataString(token),
@@ -1019,11 +1019,11 @@ namespace Com.ZalnoVel.Net
         public async Task<HttpRes> BookGetBasicInfo(uint rpID,uint bookID)
         {
             const string function = AP_REQ_URL_BOOK_GET_BASICINFO;
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
 
             string jobid = Guid.NewGuid().ToString("N");
 
-            var token = (string) localSettingsS.Values["AccessToken"];
+            var token = (string) systemAccount.Values["AccessToken"];
             string[] set = {
                                     "access_token="+Uri.EscapeDataString(token),
                                     "job_id="+Uri.EscapeDataString(jobid),
@@ -1067,8 +1067,8 @@ namespace Com.ZalnoVel.Net
         {
             const string function = AP_REQ_URL_BOOK_GET_BASICINFO_BY_SDID;
             string jobid = Guid.NewGuid().ToString("N");
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {
                                     "access_token="+Uri.EscapeDataString(token),
                                     "job_id="+Uri.EscapeDataString(jobid),
@@ -1115,8 +1115,8 @@ namespace Com.ZalnoVel.Net
 
             string jobid = Guid.NewGuid().ToString("N");
 
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {
                                     "access_token="+Uri.EscapeDataString(token),
                                     "job_id="+Uri.EscapeDataString(jobid),
@@ -1159,8 +1159,8 @@ namespace Com.ZalnoVel.Net
         public async Task<HttpRes> BookGetChapterListByPageNo(int rpID, int bookID,int pageIndex,int pageSize)
         {
             const string function = AP_REQ_URL_BOOK_GET_CHAPTERLIST_BY_PAGENO;
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {
                                     "access_token="+Uri.EscapeDataString(token),
                                     "rpid="+Uri.EscapeDataString(rpID.ToString()),
@@ -1205,8 +1205,8 @@ namespace Com.ZalnoVel.Net
         public async Task<HttpRes> BookGetContentDownKeys(int rpID, int bookID, string chapterIDs, int fileType)
         {
             const string function = AP_REQ_URL_BOOK_GET_CONTENT_DOWNKEYS;
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {
                                     "access_token="+Uri.EscapeDataString(token),
                                     "rpid="+Uri.EscapeDataString(rpID.ToString()),
@@ -1252,8 +1252,8 @@ namespace Com.ZalnoVel.Net
         public async Task<HttpRes> BookGetContentDownURL(uint rpID, uint bookID, uint chapterID, int fileType, uint pageNo)
         {
             const string function = AP_REQ_URL_BOOK_GET_CONTENT_DOWNURL;
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {
                                        "access_token="+Uri.EscapeDataString(token),
                                        "rpid="+Uri.EscapeDataString(rpID.ToString()),
@@ -1299,8 +1299,8 @@ namespace Com.ZalnoVel.Net
         public async Task<HttpRes> GetSNBDownURLs(int rpID, int bookID, string chapterIDs, int fileType)
         {
             const string function = AP_REQ_URL_BOOK_GET_CONTENT_DOWNURLS;
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {
                                     "access_token="+Uri.EscapeDataString(token),
                                     "rpid="+Uri.EscapeDataString(rpID.ToString()),
@@ -1345,8 +1345,8 @@ namespace Com.ZalnoVel.Net
         {
           
             const string function = AP_REQ_URL_BOOK_GET_CONTENT_PACK_DOWNURLS;
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {
                                     "access_token="+Uri.EscapeDataString(token),
                                     "rpid="+Uri.EscapeDataString(rpID.ToString()),
@@ -1391,8 +1391,8 @@ namespace Com.ZalnoVel.Net
         public async Task<HttpRes> BookGetDownloadInfo(int rpID, int bookID, int fileType,bool bCompress)
         {
             const string function = AP_REQ_URL_BOOK_GET_DOWNLOAD_INFO;
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {
                                     "access_token="+Uri.EscapeDataString(token),
                                     "rpid="+Uri.EscapeDataString(rpID.ToString()),
@@ -1435,8 +1435,8 @@ namespace Com.ZalnoVel.Net
         public async Task<HttpRes> BookGetVIPChapterIntegrity(uint rpID, uint bookID,bool  bCompress)
         {
             const string function = AP_REQ_URL_BOOK_GET_ALLCHAPTERINFO;
-            ApplicationDataContainer localSettingsS = LocalSettingsHelper.GetSystemAccountContainer();
-            string token = (string)localSettingsS.Values["AccessToken"];
+            ApplicationDataContainer systemAccount = LocalSettingsHelper.GetSystemAccountContainer();
+            string token = (string)systemAccount.Values["AccessToken"];
             string[] set = {
                                        "access_token="+Uri.EscapeDataString(token),
                                        "rpid="+Uri.EscapeDataString(rpID.ToString()),                                                        "bookid="+Uri.EscapeDataString(bookID.ToString()),
