@@ -295,8 +295,6 @@ namespace Com.ZalnoVel.Net
         {
             string function = AP_REQ_URL_AUTH_USER_TOKEN;
 
-            string function1 = function;
-
             HttpRes authRes = null;
 
             if (userName != null && password != null)
@@ -311,7 +309,7 @@ namespace Com.ZalnoVel.Net
                                                "client_id="+Uri.EscapeDataString(APP_ID),
                                                "client_secret="+Uri.EscapeDataString(APP_SECRET_KEY)
                                                };
-                string url = function1 + "?" + string.Join("&", set);
+                string url = function + "?" + string.Join("&", set);
                 string json = await DeviceHelper.Get(url);
                 JsonObject jsonReply = JsonObject.Parse(json);
 
