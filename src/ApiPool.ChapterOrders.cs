@@ -10,7 +10,7 @@ namespace Com.ZalnoVel.Net
         {
             // Each call builds a new Client and a new form, so calls share no request state and
             // can run at the same time.
-            var c = new Client();
+            var apiClient = new Client();
             var form = new List<KeyValuePair<string, string>>();
             // Every request starts with "appid" and "sdid"; the SDID is read from the shared
             // ApiPoolData instance at call time, so a changed SDID applies to the next call.
@@ -19,14 +19,14 @@ namespace Com.ZalnoVel.Net
             form.Add(new KeyValuePair<string, string>("rpid", rpID.ToString()));
             form.Add(new KeyValuePair<string, string>("bookid", bookID.ToString()));
             form.Add(new KeyValuePair<string, string>("chapterids", chapterIDs));
-            var response = await c.PostWithOAuth(AP_REQ_URL_ORDER_GET_MULTI_CHAPTER_INFO, form);
+            var response = await apiClient.PostWithOAuth(AP_REQ_URL_ORDER_GET_MULTI_CHAPTER_INFO, form);
             // The raw response is handed to Parse unchanged; any failure surfaces through Parse or
             // the awaited post, not here.
             return await Parse(response);
         }
         public static async Task<HttpRes> NotifyReportAllChapterMSLebai(int rpID, int bookID)
         {
-            var c = new Client();
+            var apiClient = new Client();
             var form = new List<KeyValuePair<string, string>>();
             form.Add(new KeyValuePair<string, string>("appid", APP_ID));
             form.Add(new KeyValuePair<string, string>("sdid", Common.ApiPoolData.Instance.SDID));
@@ -34,12 +34,12 @@ namespace Com.ZalnoVel.Net
             form.Add(new KeyValuePair<string, string>("bookid", bookID.ToString()));
             // This overload sends no "startchapterid"; the overload that takes a start chapter
             // posts to this same method name with it added, so the two differ only by that field.
-            var response = await c.PostWithOAuth("sdl.Cloudary_OpenApi.order.getunpaidchapterinfo", form);
+            var response = await apiClient.PostWithOAuth("sdl.Cloudary_OpenApi.order.getunpaidchapterinfo", form);
             return await Parse(response);
         }
         public static async Task<HttpRes> NotifyReportAllChapterMSLebai(int rpID, int bookID, int startChapterId)
         {
-            var c = new Client();
+            var apiClient = new Client();
             var form = new List<KeyValuePair<string, string>>();
             form.Add(new KeyValuePair<string, string>("appid", APP_ID));
             form.Add(new KeyValuePair<string, string>("sdid", Common.ApiPoolData.Instance.SDID));
@@ -48,27 +48,27 @@ namespace Com.ZalnoVel.Net
             // Only this overload narrows the unpaid-chapter query to a starting chapter; keep the
             // field name in step with "startchapterid" in OrderChapterByRequest.
             form.Add(new KeyValuePair<string, string>("startchapterid", startChapterId.ToString()));
-            var response = await c.PostWithOAuth("sdl.Cloudary_OpenApi.order.getunpaidchapterinfo", form);
+            var response = await apiClient.PostWithOAuth("sdl.Cloudary_OpenApi.order.getunpaidchapterinfo", form);
             return await Parse(response);
         }
         public static async Task<HttpRes> GetUserBalance()
         {
-            var c = new Client();
+            var apiClient = new Client();
             var form = new List<KeyValuePair<string, string>>();
             form.Add(new KeyValuePair<string, string>("appid", APP_ID));
             form.Add(new KeyValuePair<string, string>("sdid", Common.ApiPoolData.Instance.SDID));
-            var response = await c.PostWithOAuth(AP_REQ_URL_ORDER_GET_USER_BALANCE, form);
+            var response = await apiClient.PostWithOAuth(AP_REQ_URL_ORDER_GET_USER_BALANCE, form);
             return await Parse(response);
         }
         public static async Task<HttpRes> NotifyReportOrderAll(int rpID, int bookID)
         {
-            var c = new Client();
+            var apiClient = new Client();
             var form = new List<KeyValuePair<string, string>>();
             form.Add(new KeyValuePair<string, string>("appid", APP_ID));
             form.Add(new KeyValuePair<string, string>("sdid", Common.ApiPoolData.Instance.SDID));
             form.Add(new KeyValuePair<string, string>("rpid", rpID.ToString()));
             form.Add(new KeyValuePair<string, string>("bookid", bookID.ToString()));
-            var response = await c.PostWithOAuth(AP_REQ_URL_ORDER_ORDER_ALL_CHAPTER, form);
+            var response = await apiClient.PostWithOAuth(AP_REQ_URL_ORDER_ORDER_ALL_CHAPTER, form);
             return await Parse(response);
         }
         /// <summary>
@@ -77,7 +77,7 @@ namespace Com.ZalnoVel.Net
         /// </summary>
         public static async Task<HttpRes> NotifyReportOrderMultipleNew(uint rpID, uint bookID, string chapterIDs)
         {
-            var c = new Client();
+            var apiClient = new Client();
             var form = new List<KeyValuePair<string, string>>();
             form.Add(new KeyValuePair<string, string>("appid", APP_ID));
             form.Add(new KeyValuePair<string, string>("sdid", Common.ApiPoolData.Instance.SDID));
@@ -86,12 +86,12 @@ namespace Com.ZalnoVel.Net
             // chapterIDs is posted exactly as given, with no splitting, trimming or check for null
             // or empty, so the caller owns its format.
             form.Add(new KeyValuePair<string, string>("chapterids", chapterIDs));
-            var response = await c.PostWithOAuth(AP_REQ_URL_ORDER_ORDER_MULTI_CHAPTER, form);
+            var response = await apiClient.PostWithOAuth(AP_REQ_URL_ORDER_ORDER_MULTI_CHAPTER, form);
             return await Parse(response);
         }
         public static async Task<HttpRes> OrderChapterByRequest(int rpID, int bookID, int chapterID, int chapterNum)
         {
-            var c = new Client();
+            var apiClient = new Client();
             var form = new List<KeyValuePair<string, string>>();
             form.Add(new KeyValuePair<string, string>("appid", APP_ID));
             form.Add(new KeyValuePair<string, string>("sdid", Common.ApiPoolData.Instance.SDID));
@@ -102,7 +102,7 @@ namespace Com.ZalnoVel.Net
             // a list of ids.
             form.Add(new KeyValuePair<string, string>("startchapterid", chapterID.ToString()));
             form.Add(new KeyValuePair<string, string>("chapternum", chapterNum.ToString()));
-            var response = await c.PostWithOAuth(AP_REQ_URL_ORDER_ORDER_MULTI_CHAPTER_NEW, form);
+            var response = await apiClient.PostWithOAuth(AP_REQ_URL_ORDER_ORDER_MULTI_CHAPTER_NEW, form);
             return await Parse(response);
         }
     }

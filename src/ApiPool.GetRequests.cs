@@ -14,7 +14,7 @@ namespace Com.ZalnoVel.Net
     {
         public async Task<HttpRes> SystemTokenGetNormal()
         {
-            Client cClient = new Client();
+            Client apiClient = new Client();
             var req = new List<KeyValuePair<string, string>>();
             req.Add(new KeyValuePair<string, string>("client_id", APP_KEY));
             req.Add(new KeyValuePair<string, string>("client_secret", APP_SECRET_KEY));
@@ -22,8 +22,8 @@ namespace Com.ZalnoVel.Net
 
             // The system token request uses client credentials and therefore cannot go through the
             // OAuth path, since no token exists yet.
-            var response1 = await cClient.PostWithoutOAuth(AP_REQ_URL_AUTH_SYSTEM_TOKEN, req);
-            var res = await Parse(response1);
+            var httpResponse = await apiClient.PostWithoutOAuth(AP_REQ_URL_AUTH_SYSTEM_TOKEN, req);
+            var res = await Parse(httpResponse);
             return res;
         }
 
@@ -36,9 +36,9 @@ namespace Com.ZalnoVel.Net
             var client = new Client();
             var url = string.Format(AP_REQ_ORDER_DO_AUTO_PAY_BY_BOOK, rpID, bookID);
             Debug.WriteLine("ApiPool::OrderDoAutoPayByBookID::step02");
-            var response1 = await client.Get(url);
+            var httpResponse = await client.Get(url);
             Debug.WriteLine("ApiPool::OrderDoAutoPayByBookID::step03");
-            var res = await Parse(response1);
+            var res = await Parse(httpResponse);
             Debug.WriteLine("ApiPool::OrderDoAutoPayByBookID::step04");
             return res;
         }
@@ -47,8 +47,8 @@ namespace Com.ZalnoVel.Net
         {
             var client = new Client();
             var url = string.Format(AP_REQ_ORDER_CANCEL_AUTO_PAY_BY_BOOK, rpID, bookID);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         //订单：获取自动支付状态
@@ -56,8 +56,8 @@ namespace Com.ZalnoVel.Net
         {
             var client = new Client();
             var url = string.Format(AP_REQ_ORDER_GET_AUTO_PAY_STATUS_BY_BOOK, rpID, bookID);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         //订单：获取本书id对应的所有章节信息
@@ -65,8 +65,8 @@ namespace Com.ZalnoVel.Net
         {
             var client = new Client();
             var url = string.Format(AP_REQ_ORDER_GET_MULTI_CHAPTER_INFO, rpID, bookID, chapterIDs);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         //订单：获取未购买的章节信息
@@ -74,8 +74,8 @@ namespace Com.ZalnoVel.Net
         {
             var client = new Client();
             var url = string.Format(AP_REQ_ORDER_GET_UNPAID_CHAPTER_INFO, rpID, bookID);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         //订单：获取未购买的章节信息 new
@@ -84,8 +84,8 @@ namespace Com.ZalnoVel.Net
             var client = new Client();
             // startChapterId limits the unpaid chapter lookup to chapters from that id on.
             var url = string.Format(AP_REQ_ORDER_GET_UNPAID_CHAPTER_INFO_NEW, rpID, bookID, startChapterId);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
          //订单：获取用户金额信息
@@ -93,8 +93,8 @@ namespace Com.ZalnoVel.Net
         {
             var client = new Client();
             var url = AP_REQ_ORDER_GET_USER_BALANCE;
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         //订单：订阅全书
@@ -102,8 +102,8 @@ namespace Com.ZalnoVel.Net
         {
             var client = new Client();
             var url = string.Format(AP_REQ_ORDER_GET_ALL_CHAPTER, rpID, bookID);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         //订单：订阅多章
@@ -113,8 +113,8 @@ namespace Com.ZalnoVel.Net
             // chapterIDs is inserted into the URL as given, so it must already be in the list
             // format the endpoint expects.
             var url = string.Format(AP_REQ_ORDER_BUY_CHAPTER_ALL, rpID, bookID, chapterIDs);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         //订单：订阅多章new
@@ -124,8 +124,8 @@ namespace Com.ZalnoVel.Net
             // Buys chapterNum chapters starting from chapterID, rather than an explicit id list as
             // in orderMultiChapter.
             var url = string.Format(AP_REQ_ORDER_BUY_CHAPTER_ALL_NEW, rpID, bookID, chapterID, chapterNum);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         //订单：设置自动支付状态
@@ -134,8 +134,8 @@ namespace Com.ZalnoVel.Net
             var client = new Client();
             // Only rpID and bookID are placed in the URL; chapterIDs is accepted but not used.
             var url = string.Format(AP_REQ_ORDER_SET_AUTO_PAY_STATUS_BY_BOOK, rpID, bookID);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         #endregion
@@ -146,8 +146,8 @@ namespace Com.ZalnoVel.Net
         {
             var client = new Client(true);
             var url = string.Format(AP_REQ_SHELF_DELETE_BOOK, rpID, bookID);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         #endregion
@@ -160,8 +160,8 @@ namespace Com.ZalnoVel.Net
             // The format arguments are passed as bookID before rpID, so the placeholders in
             // AP_REQ_COMMENT_GET_LIST_BY_BOOK must follow that order.
             var url = string.Format(AP_REQ_COMMENT_GET_LIST_BY_BOOK, bookID, rpID, pageIndex, pageSize);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
 		//根据SDID获取篇验证列表
@@ -169,8 +169,8 @@ namespace Com.ZalnoVel.Net
         {
             var client = new Client();
             var url = string.Format(AP_REQ_COMMENT_GET_LIST_BY_SDID, pageIndex, pageSize);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         //评论对应的下一级回复列表
@@ -178,8 +178,8 @@ namespace Com.ZalnoVel.Net
         {
             var client = new Client();
             var url = string.Format(AP_REQ_COMMENT_GET_REPLY_LLIST, commentID, pageIndex, pageSize);
-            var response1 = await client.Get(url);
-			var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+			var res = await Parse(httpResponse);
             return res;
         }
         #endregion
@@ -197,8 +197,8 @@ namespace Com.ZalnoVel.Net
             Debug.WriteLine("ClientLoginAsync ...");
             // Login goes through PostWithOAuth, which unlike PostWithoutOAuth is the authenticated path
             // used by the other client and device calls.
-            var response1 = await client.PostWithOAuth(url, req);
-            var res = await Parse(response1);
+            var httpResponse = await client.PostWithOAuth(url, req);
+            var res = await Parse(httpResponse);
             return res;
         }
         //客户机：注册客户端到服务端
@@ -214,8 +214,8 @@ namespace Com.ZalnoVel.Net
             request.Add(new KeyValuePair<string, string>("bOffline", bOffline.ToString()));
 
             Debug.WriteLine("ClientConnectRegisterAsync ...");
-            var response1 = await client.PostWithOAuth(url, request);
-            var res = await Parse(response1);
+            var httpResponse = await client.PostWithOAuth(url, request);
+            var res = await Parse(httpResponse);
             return res;
         }
         #endregion
@@ -226,8 +226,8 @@ namespace Com.ZalnoVel.Net
         {
             var client = new Client();
             var url = AP_REQ_USER_GET_INFO;
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         #endregion
@@ -238,8 +238,8 @@ namespace Com.ZalnoVel.Net
         {
             var client = new Client();
             var url = AP_REQ_TIPS_GET_LIST;
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         #endregion
@@ -255,8 +255,8 @@ namespace Com.ZalnoVel.Net
             var url = string.Format(AP_REQ_RECOMMAND_INTEREST_BOOK_LIST, bookList, type, count, pageIndex, pageSize);
             // Recommendations are fetched with GetWithoutToken, so this list can be requested
             // before any token is obtained.
-            var response1 = await client.GetWithoutToken(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.GetWithoutToken(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         #endregion
@@ -273,9 +273,9 @@ namespace Com.ZalnoVel.Net
         }
         public async Task<bool> DownloadRemoteFile(string url, StorageFolder folder, string fileName)
         {
-            HttpClientHandler handler1 = new HttpClientHandler();
-            handler1.ClientCertificateOptions = ClientCertificateOption.Manual;
-            using HttpClient httpsClient = new HttpClient(handler1);
+            HttpClientHandler handler = new HttpClientHandler();
+            handler.ClientCertificateOptions = ClientCertificateOption.Manual;
+            using HttpClient httpsClient = new HttpClient(handler);
             using var response = await httpsClient.GetAsync(url).ConfigureAwait(false);
             // Any non-2xx status returns false without creating or touching a file in the folder.
             if (!response.IsSuccessStatusCode)
@@ -303,19 +303,19 @@ namespace Com.ZalnoVel.Net
             // Signs the UTF-8 bytes of the concatenated data with SHA-256 and RSA PKCS padding
             // using the key unlocked by eKeyPwd; the resulting bytes are Base64 encoded below and
             // sent as "signature".
-            byte[] bEncryptedData = CertHelper.EncryptCert.Sign(BCCryptoMechs.BC_MECH_SHA256_RSA_PKCS, Encoding.UTF8.GetBytes(data), eKeyPwd); ;
-            string strEncryptedData = (Base64Helper.Base64EncodeEx(bEncryptedData)).Trim();
+            byte[] signatureBytes = CertHelper.EncryptCert.Sign(BCCryptoMechs.BC_MECH_SHA256_RSA_PKCS, Encoding.UTF8.GetBytes(data), eKeyPwd); ;
+            string signatureText = (Base64Helper.Base64EncodeEx(signatureBytes)).Trim();
 
             var req = new List<KeyValuePair<string, string>>();
             // The challenge is sent back unchanged so the server can match it to the one it issued
             // from GetDeviceChallenge.
             req.Add(new KeyValuePair<string, string>("deviceChallenge", deviceChallenge));
             req.Add(new KeyValuePair<string, string>("devicecert", strCert));
-            req.Add(new KeyValuePair<string, string>("signature", strEncryptedData));
+            req.Add(new KeyValuePair<string, string>("signature", signatureText));
 
             Debug.WriteLine("DeviceLogin ...");
-            var response1 = await client.PostWithOAuth(url, req);
-            var res = await Parse(response1);
+            var httpResponse = await client.PostWithOAuth(url, req);
+            var res = await Parse(httpResponse);
             return res;
         }
         #endregion
@@ -325,8 +325,8 @@ namespace Com.ZalnoVel.Net
         {
             var client = new Client();
             var url = string.Format(AP_REQ_TOPLIST_GET_TOPLIST_SIZE, Size);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         #endregion
@@ -336,8 +336,8 @@ namespace Com.ZalnoVel.Net
         {
             var client = new Client();
             var url = string.Format(AP_REQ_CATEGORY_GET_TOPLIST, CateId, Size, Csize);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         #endregion
@@ -348,8 +348,8 @@ namespace Com.ZalnoVel.Net
         {
             var client = new Client();
             var url = string.Format(AP_REQ_NREWEST_BOOK_LIST, pageIndex, pageSize);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         //获取作家专区的最新出版书籍列表
@@ -357,8 +357,8 @@ namespace Com.ZalnoVel.Net
         {
             var client = new Client();
             var url = string.Format(AP_REQ_NREWEST_AUTHOR_BOOK_LIST, pageIndex, pageSize);
-            var response1 = await client.Get(url);
-            var res = await Parse(response1);
+            var httpResponse = await client.Get(url);
+            var res = await Parse(httpResponse);
             return res;
         }
         #endregion

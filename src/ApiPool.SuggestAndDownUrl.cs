@@ -16,7 +16,7 @@ namespace Com.ZalnoVel.Net
         {
             // Every call builds its own Client, so no connection or state is shared between
             // requests.
-            var oClient = new Client();
+            var apiClient = new Client();
 
             // Parameters go out as name/value pairs in the order added. Null values are passed
             // through unchecked.
@@ -26,15 +26,15 @@ namespace Com.ZalnoVel.Net
             paramList.Add(new KeyValuePair<string, string>("content", Content));
 
             // 获取 Message Handler 输出结果
-            var ResMessage = await oClient.PostWithOAuth("sdl.Qualarel_OpenApi.client.addusersuggest", paramList);
-            return await Parse(ResMessage);
+            var responseMessage = await apiClient.PostWithOAuth("sdl.Qualarel_OpenApi.client.addusersuggest", paramList);
+            return await Parse(responseMessage);
         }
         /// <summary>
         /// Gets the download address for one page of one chapter. pageNo is sent as given.
         /// </summary>
         public static async Task<HttpRes> BookGetContentDownUrl(uint rpID, uint bookID, uint chapterID, int fileType, uint pageNo)
         {
-            var oClient = new Client();
+            var apiClient = new Client();
 
             var paramList = new List<KeyValuePair<string, string>>();
             // Like the down-keys call, this takes SDID and SN from ApiPoolData.Instance, so both
@@ -48,8 +48,8 @@ namespace Com.ZalnoVel.Net
             paramList.Add(new KeyValuePair<string, string>("pageno", pageNo.ToString()));
 
             // 获取 Message Handler 输出结果
-            var ResMessage = await oClient.PostWithOAuth(AP_REQ_URL_BOOK_GET_CONTENT_DOWNURL, paramList);
-            return await Parse(ResMessage);
+            var responseMessage = await apiClient.PostWithOAuth(AP_REQ_URL_BOOK_GET_CONTENT_DOWNURL, paramList);
+            return await Parse(responseMessage);
         }
     }
 }

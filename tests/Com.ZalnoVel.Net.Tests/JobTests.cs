@@ -366,7 +366,7 @@ namespace Com.ZalnoVel.Net.Tests
         public async Task Job17_Comments()
         {
             await LogIn("oda");
-            Assert.Equal("c-1", Echo(await pool.CommentGetBasicInfo("c-1"), Api + "comment.getbasicinfo")["commentid"]);
+            Assert.Equal("comment-1", Echo(await pool.CommentGetBasicInfo("comment-1"), Api + "comment.getbasicinfo")["commentid"]);
             Assert.Equal("2", Echo(await pool.CommentGetBookRateInfo(1, 2), Api + "comment.getbookrateinfo")["bookid"]);
             HttpRes mine = Echo(await pool.CommentGetList(0, 10), Api + "comment.getlistbyuser");
             Assert.Equal(("u-oda", "0", "10"), (mine["sdid"], mine["pageindex"], mine["pagesize"]));
@@ -376,9 +376,9 @@ namespace Com.ZalnoVel.Net.Tests
             Assert.Equal(("4", "5", "6", "30"), (byBook["rpid"], byBook["bookid"], byBook["pageindex"], byBook["pagesize"]));
             HttpRes bySdid = Echo(await pool.commentGetListBySDID(1, 15), Api + "comment.getlistbyuser");
             Assert.Equal(("1", "15"), (bySdid["pageindex"], bySdid["pagesize"]));
-            HttpRes replies = Echo(await pool.commentGetReplyList("c-2", 0, 5), Api + "comment.getreplylist");
-            Assert.Equal(("c-2", "0", "5"), (replies["commentid"], replies["pageindex"], replies["pagesize"]));
-            Assert.Equal("c-3", Echo(await pool.GetDownloadList("c-3", 1, 5), Api + "comment.getreplylist")["commentid"]);
+            HttpRes replies = Echo(await pool.commentGetReplyList("comment-2", 0, 5), Api + "comment.getreplylist");
+            Assert.Equal(("comment-2", "0", "5"), (replies["commentid"], replies["pageindex"], replies["pagesize"]));
+            Assert.Equal("comment-3", Echo(await pool.GetDownloadList("comment-3", 1, 5), Api + "comment.getreplylist")["commentid"]);
 
             HttpRes post = Echo(await pool.CommentPost(7, 8, 1, "p-1", "Great", "A fine read.", "5"), Api + "comment.post");
             Assert.Equal(("u-oda", "8", "1", "p-1", "Great", "A fine read.", "5"),
