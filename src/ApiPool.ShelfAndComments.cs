@@ -18,17 +18,17 @@ namespace Com.ZalnoVel.Net
             Debug.Assert(ApiPoolData.Instance.IsLogedin);
 
             var client = new Client();
-            List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
-            headers.Add(new KeyValuePair<string, string>("appid", APP_ID));
-            headers.Add(new KeyValuePair<string, string>("rpid", rpID.ToString()));
-            headers.Add(new KeyValuePair<string, string>("bookid", bookID.ToString()));
+            List<KeyValuePair<string, string>> formFields = new List<KeyValuePair<string, string>>();
+            formFields.Add(new KeyValuePair<string, string>("appid", APP_ID));
+            formFields.Add(new KeyValuePair<string, string>("rpid", rpID.ToString()));
+            formFields.Add(new KeyValuePair<string, string>("bookid", bookID.ToString()));
             // The sdid comes from the shared ApiPoolData instance at call time, unlike ShelfAdd,
             // which takes it as a parameter.
-            headers.Add(new KeyValuePair<string, string>("sdid", ApiPoolData.Instance.SDID));
+            formFields.Add(new KeyValuePair<string, string>("sdid", ApiPoolData.Instance.SDID));
 
             // The identifiers go to PostWithOAuth as a list of key/value pairs, and the reply must
             // still be passed through Parse before callers can use it.
-            var response = await client.PostWithOAuth(AP_REQ_URL_ORDER_SET_AUTOPAY_STATUS, headers);
+            var response = await client.PostWithOAuth(AP_REQ_URL_ORDER_SET_AUTOPAY_STATUS, formFields);
 
             // Logs the raw reply body to the debug output before it is parsed.
             Debug.WriteLine(response.Content);
@@ -45,15 +45,15 @@ namespace Com.ZalnoVel.Net
             Debug.Assert(ApiPoolData.Instance.IsLogedin);
 
             Client client=new Client();
-            List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
-            headers.Add(new KeyValuePair<string, string>("appid", APP_ID));
+            List<KeyValuePair<string, string>> formFields = new List<KeyValuePair<string, string>>();
+            formFields.Add(new KeyValuePair<string, string>("appid", APP_ID));
             // The caller's sdID is sent as given, which may differ from the one held in
             // ApiPoolData.
-            headers.Add(new KeyValuePair<string, string>("sdid", sdID));
-            headers.Add(new KeyValuePair<string, string>("rpid", rpID.ToString()));
-            headers.Add(new KeyValuePair<string, string>("bookid", bookID.ToString()));
+            formFields.Add(new KeyValuePair<string, string>("sdid", sdID));
+            formFields.Add(new KeyValuePair<string, string>("rpid", rpID.ToString()));
+            formFields.Add(new KeyValuePair<string, string>("bookid", bookID.ToString()));
 
-            var response = await client.PostWithOAuth(AP_REQ_URL_SHELF_ADD, headers);
+            var response = await client.PostWithOAuth(AP_REQ_URL_SHELF_ADD, formFields);
             var res= await Parse(response);
 
             return res;
@@ -64,16 +64,16 @@ namespace Com.ZalnoVel.Net
             Debug.Assert(ApiPoolData.Instance.IsLogedin);
 
             Client client = new Client();
-            List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
-            headers.Add(new KeyValuePair<string, string>("appid", APP_ID));
-            headers.Add(new KeyValuePair<string, string>("sdid", ApiPoolData.Instance.SDID));
+            List<KeyValuePair<string, string>> formFields = new List<KeyValuePair<string, string>>();
+            formFields.Add(new KeyValuePair<string, string>("appid", APP_ID));
+            formFields.Add(new KeyValuePair<string, string>("sdid", ApiPoolData.Instance.SDID));
             // An rpID of 0 is sent as "-1" rather than "0", so the shelf list is requested with -1
             // whenever no rpID is given; any other value is sent as its decimal text.
-            headers.Add(new KeyValuePair<string, string>("rpid", rpID==0 ? "-1" : rpID.ToString()));
+            formFields.Add(new KeyValuePair<string, string>("rpid", rpID==0 ? "-1" : rpID.ToString()));
             // isdel is "1" when deleted shelf entries are wanted and "0" otherwise.
-            headers.Add(new KeyValuePair<string, string>("isdel", bDeleted ? "1" : "0"));
+            formFields.Add(new KeyValuePair<string, string>("isdel", bDeleted ? "1" : "0"));
 
-            var response = await client.PostWithOAuth(AP_REQ_URL_SHELF_GET_BOOKLIST, headers);
+            var response = await client.PostWithOAuth(AP_REQ_URL_SHELF_GET_BOOKLIST, formFields);
             var res = await Parse(response);
 
             return res;
@@ -84,13 +84,13 @@ namespace Com.ZalnoVel.Net
             Debug.Assert(ApiPoolData.Instance.IsLogedin);
 
             Client client = new Client();
-            List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
-            headers.Add(new KeyValuePair<string, string>("appid", APP_ID));
-            headers.Add(new KeyValuePair<string, string>("sdid", ApiPoolData.Instance.SDID));
-            headers.Add(new KeyValuePair<string, string>("rpid", rpID.ToString()));
-            headers.Add(new KeyValuePair<string, string>("bookid", bookID.ToString()));
+            List<KeyValuePair<string, string>> formFields = new List<KeyValuePair<string, string>>();
+            formFields.Add(new KeyValuePair<string, string>("appid", APP_ID));
+            formFields.Add(new KeyValuePair<string, string>("sdid", ApiPoolData.Instance.SDID));
+            formFields.Add(new KeyValuePair<string, string>("rpid", rpID.ToString()));
+            formFields.Add(new KeyValuePair<string, string>("bookid", bookID.ToString()));
 
-            var response = await client.PostWithOAuth(AP_REQ_URL_SHELF_DELETE, headers);
+            var response = await client.PostWithOAuth(AP_REQ_URL_SHELF_DELETE, formFields);
             var res = await Parse(response);
 
             return res;
@@ -103,15 +103,15 @@ namespace Com.ZalnoVel.Net
             // The user-wide comment list has no login assert but still reads the SDID from
             // ApiPoolData, which identifies whose comments are listed.
             var client = new Client();
-            List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
-            headers.Add(new KeyValuePair<string, string>("appid", APP_ID));
-            headers.Add(new KeyValuePair<string, string>("sdid", ApiPoolData.Instance.SDID));
+            List<KeyValuePair<string, string>> formFields = new List<KeyValuePair<string, string>>();
+            formFields.Add(new KeyValuePair<string, string>("appid", APP_ID));
+            formFields.Add(new KeyValuePair<string, string>("sdid", ApiPoolData.Instance.SDID));
             // pageIndex and pageSize are sent unchecked, so a pageSize of 0 goes to the server as
             // "0".
-            headers.Add(new KeyValuePair<string, string>("pageindex", pageIndex.ToString()));
-            headers.Add(new KeyValuePair<string, string>("pagesize", pageSize.ToString()));
+            formFields.Add(new KeyValuePair<string, string>("pageindex", pageIndex.ToString()));
+            formFields.Add(new KeyValuePair<string, string>("pagesize", pageSize.ToString()));
 
-            var response = await client.PostWithOAuth(AP_REQ_URL_COMMENT_GET_LIST_BY_USER, headers);
+            var response = await client.PostWithOAuth(AP_REQ_URL_COMMENT_GET_LIST_BY_USER, formFields);
             var res = await Parse(response);
             return res;
         }
@@ -122,14 +122,14 @@ namespace Com.ZalnoVel.Net
         public async Task<HttpRes> CommentGetList(uint rpID, uint bookID, uint pageIndex, uint pageSize)
         {
             var client = new Client();
-            List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
-            headers.Add(new KeyValuePair<string, string>("appid", APP_ID));
-            headers.Add(new KeyValuePair<string, string>("rpid", rpID.ToString()));
-            headers.Add(new KeyValuePair<string, string>("bookid", bookID.ToString()));
-            headers.Add(new KeyValuePair<string, string>("pageindex", pageIndex.ToString()));
-            headers.Add(new KeyValuePair<string, string>("pagesize", pageSize.ToString()));
+            List<KeyValuePair<string, string>> formFields = new List<KeyValuePair<string, string>>();
+            formFields.Add(new KeyValuePair<string, string>("appid", APP_ID));
+            formFields.Add(new KeyValuePair<string, string>("rpid", rpID.ToString()));
+            formFields.Add(new KeyValuePair<string, string>("bookid", bookID.ToString()));
+            formFields.Add(new KeyValuePair<string, string>("pageindex", pageIndex.ToString()));
+            formFields.Add(new KeyValuePair<string, string>("pagesize", pageSize.ToString()));
 
-            var response = await client.PostWithOAuth(AP_REQ_URL_COMMENT_GET_LIST_BY_BOOK, headers);
+            var response = await client.PostWithOAuth(AP_REQ_URL_COMMENT_GET_LIST_BY_BOOK, formFields);
             var res = await Parse(response);
             return res;
         }
@@ -140,24 +140,24 @@ namespace Com.ZalnoVel.Net
         public async Task<HttpRes> CommentGetBookRateInfo(uint rpID, uint bookID)
         {
             var client = new Client();
-            List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
-            headers.Add(new KeyValuePair<string, string>("appid", APP_ID));
-            headers.Add(new KeyValuePair<string, string>("rpid", rpID.ToString()));
-            headers.Add(new KeyValuePair<string, string>("bookid", bookID.ToString()));
+            List<KeyValuePair<string, string>> formFields = new List<KeyValuePair<string, string>>();
+            formFields.Add(new KeyValuePair<string, string>("appid", APP_ID));
+            formFields.Add(new KeyValuePair<string, string>("rpid", rpID.ToString()));
+            formFields.Add(new KeyValuePair<string, string>("bookid", bookID.ToString()));
 
-            var response = await client.PostWithOAuth(AP_REQ_URL_COMMENT_GET_BOOK_RATEINFO, headers);
+            var response = await client.PostWithOAuth(AP_REQ_URL_COMMENT_GET_BOOK_RATEINFO, formFields);
             var res = await Parse(response);
             return res;
         }
         public async Task<HttpRes> CommentGetBasicInfo(string commentID)
         {
             var client = new Client();
-            List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
+            List<KeyValuePair<string, string>> formFields = new List<KeyValuePair<string, string>>();
             // Only the comment id is sent, with no appid, unlike every other call in this file; a
             // null commentID is passed on as is.
-            headers.Add(new KeyValuePair<string, string>("commentid",commentID));
+            formFields.Add(new KeyValuePair<string, string>("commentid",commentID));
 
-            var response = await client.PostWithOAuth(AP_REQ_URL_COMMENT_GET_BASICINFO, headers);
+            var response = await client.PostWithOAuth(AP_REQ_URL_COMMENT_GET_BASICINFO, formFields);
             var res = await Parse(response);
             return res;
         }
