@@ -35,11 +35,11 @@ namespace Com.ZalnoVel.Net
         public async Task<HttpRes> GetSystemTokenWithDeviceChallenge(string deviceChallenge, BCCrypto.BCX509Cert cert,string eKeyPwd)
         {
             Client client = new Client();
-            String my = "sndadevice|DEVICE_ASSERTION_PLACEHOLDER";
+            String deviceAssertion = "sndadevice|DEVICE_ASSERTION_PLACEHOLDER";
             List<KeyValuePair<string, string>> dataList = new List<KeyValuePair<string, string>>();
             dataList.Add(new KeyValuePair<string, string>("sn", cert.sn));
             dataList.Add(new KeyValuePair<string, string>("grant_type", "device_login"));
-            dataList.Add(new KeyValuePair<string, string>("assertion", my));
+            dataList.Add(new KeyValuePair<string, string>("assertion", deviceAssertion));
             dataList.Add(new KeyValuePair<string, string>("deviceType", cert.deviceType));
             dataList.Add(new KeyValuePair<string, string>("challenge", deviceChallenge));
             dataList.Add(new KeyValuePair<string, string>("eKeyPwd", eKeyPwd));
@@ -129,14 +129,14 @@ namespace Com.ZalnoVel.Net
         /// </summary>
         public async Task<bool> SaveStreamToFile(Stream responseStream, StorageFolder folder, String fileName)
         {
-            StorageFile f = null;
+            StorageFile storageFile = null;
             IRandomAccessStream fileStream = null;
             try
             {
                 try
                 {
-                    f = await folder.CreateFileAsync(fileName, CreationCollisionOption.ReplaceExisting);
-                    fileStream = await f.OpenAsync(FileAccessMode.ReadWrite);
+                    storageFile = await folder.CreateFileAsync(fileName, CreationCollisionOption.ReplaceExisting);
+                    fileStream = await storageFile.OpenAsync(FileAccessMode.ReadWrite);
                 }
                 catch (Exception ex)
                 {
@@ -146,7 +146,7 @@ namespace Com.ZalnoVel.Net
                     // A failure here means either creating or opening the file threw. The partly
                     // created file is removed permanently, and the outer catch logs any failure of
                     // the delete itself.
-                    await f.DeleteAsync(StorageDeleteOption.PermanentDelete);
+                    await storageFile.DeleteAsync(StorageDeleteOption.PermanentDelete);
                     return false;
                 }
                 // Copying starts at the stream's current position. The file is created with
