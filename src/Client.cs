@@ -109,13 +109,13 @@ namespace Com.ZalnoVel.Net
             using HttpClient httpClient = new HttpClient();
             httpClient.MaxResponseContentBufferSize = int.MaxValue;
             Random rd = new Random();
-            int nonceMult = rd.Next(1000000000);           
+            int nonce = rd.Next(1000000000);           
             TimeSpan ts = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime();
 
             string oauthToken = ApiPoolData.Instance.OauthAccessToken;
             paramMap.Add(new KeyValuePair<string, string>("oauth_token", oauthToken));
             paramMap.Add(new KeyValuePair<string, string>("oauth_consumer_key", "YOUR_CONSUMER_KEY"));
-            paramMap.Add(new KeyValuePair<string, string>("oauth_nonce", nonceMult.ToString()));
+            paramMap.Add(new KeyValuePair<string, string>("oauth_nonce", nonce.ToString()));
             paramMap.Add(new KeyValuePair<string, string>("oauth_signature_method", "HMAC-SHA1"));
             paramMap.Add(new KeyValuePair<string, string>("oauth_timestamp", Math.Round(ts.TotalSeconds).ToString()));
             paramMap.Add(new KeyValuePair<string, string>("oauth_version", "2.0"));
@@ -128,8 +128,8 @@ namespace Com.ZalnoVel.Net
             string signature = GetPostParam(paramMap);
             
 
-            string hamc_sha1 = BCCryptoAlgorithm.HMAC_SHA1_HEX(signature, "YOUR_APP_SECRET");
-            paramMap.Add(new KeyValuePair<string, string>("oauth_signature", hamc_sha1));
+            string hmacSha1 = BCCryptoAlgorithm.HMAC_SHA1_HEX(signature, "YOUR_APP_SECRET");
+            paramMap.Add(new KeyValuePair<string, string>("oauth_signature", hmacSha1));
 
             try
             {
