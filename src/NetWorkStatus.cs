@@ -51,20 +51,20 @@ namespace Com.ZalnoVel.Net
                 // Two registrations share one entry point and one trigger. Their opposite
                 // conditions mean a change toward offline runs the first one and a change toward
                 // online runs the second.
-                var internetBackgroundRegistration = BackgroundTaskHelper.RegisterBackgroundTask(
+                var offlineRegistration = BackgroundTaskHelper.RegisterBackgroundTask(
                     "ZalnoVel_NetworkStatusWithInternetPresent1",
                     BackgroundTaskEntryPoint,
                     new SystemTrigger(SystemTriggerType.NetworkStateChange, false),
                     new SystemCondition(SystemConditionType.InternetNotAvailable));
 
-                var NetWorkBackgroundRegistration = BackgroundTaskHelper.RegisterBackgroundTask(
+                var onlineRegistration = BackgroundTaskHelper.RegisterBackgroundTask(
                     "ZalnoVel_NetworkStatusWithInternetPresent2",
                     BackgroundTaskEntryPoint,
                     new SystemTrigger(SystemTriggerType.NetworkStateChange, false),
                     new SystemCondition(SystemConditionType.InternetAvailable));
 
-                internetBackgroundRegistration.Completed += OnCompleted;
-                NetWorkBackgroundRegistration.Completed += OnCompleted;
+                offlineRegistration.Completed += OnCompleted;
+                onlineRegistration.Completed += OnCompleted;
             }
             catch (Exception ex)
             {
@@ -80,10 +80,10 @@ namespace Com.ZalnoVel.Net
         private async void OnCompleted(IBackgroundTaskRegistration task, BackgroundTaskCompletedEventArgs args)
         {
             var localSettings = ApplicationData.Current.LocalSettings;
-            object InternetConnectedvalue = localSettings.Values["InternetConnected"];
-            if (InternetConnectedvalue != null)
+            object internetConnected = localSettings.Values["InternetConnected"];
+            if (internetConnected != null)
             {
-                GlobleData.isNetworkOK = (bool)InternetConnectedvalue;
+                GlobleData.isNetworkOK = (bool)internetConnected;
             }
             else
             {
