@@ -34,7 +34,7 @@ namespace Com.ZalnoVel.Net
             form.Add(new KeyValuePair<string, string>("bookid", bookID.ToString()));
             // This overload sends no "startchapterid"; the overload that takes a start chapter
             // posts to this same method name with it added, so the two differ only by that field.
-            var response = await apiClient.PostWithOAuth("sdl.Cloudary_OpenApi.order.getunpaidchapterinfo", form);
+            var response = await apiClient.PostWithOAuth(AP_REQ_URL_ORDER_GET_UNPAID_CHAPTER_INFO, form);
             return await Parse(response);
         }
         public static async Task<HttpRes> NotifyReportAllChapterMSLebai(int rpID, int bookID, int startChapterId)
@@ -48,7 +48,7 @@ namespace Com.ZalnoVel.Net
             // Only this overload narrows the unpaid-chapter query to a starting chapter; keep the
             // field name in step with "startchapterid" in OrderChapterByRequest.
             form.Add(new KeyValuePair<string, string>("startchapterid", startChapterId.ToString()));
-            var response = await apiClient.PostWithOAuth("sdl.Cloudary_OpenApi.order.getunpaidchapterinfo", form);
+            var response = await apiClient.PostWithOAuth(AP_REQ_URL_ORDER_GET_UNPAID_CHAPTER_INFO_N, form);
             return await Parse(response);
         }
         public static async Task<HttpRes> GetUserBalance()
