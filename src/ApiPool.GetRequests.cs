@@ -303,8 +303,8 @@ namespace Com.ZalnoVel.Net
             // Signs the UTF-8 bytes of the concatenated data with SHA-256 and RSA PKCS padding
             // using the key unlocked by eKeyPwd; the resulting bytes are Base64 encoded below and
             // sent as "signature".
-            byte[] signatureBytes = CertHelper.EncryptCert.Sign(BCCryptoMechs.BC_MECH_SHA256_RSA_PKCS, Encoding.UTF8.GetBytes(data), eKeyPwd); ;
-            string signatureText = (Base64Helper.Base64EncodeEx(signatureBytes)).Trim();
+            byte[] signatureBytes = CertHelper.EncryptCert.Sign(BCCryptoMechs.BC_MECH_SHA256_RSA_PKCS, Encoding.UTF8.GetBytes(data), eKeyPwd);
+            string signatureText = Base64Helper.Base64EncodeEx(signatureBytes).Trim();
 
             var req = new List<KeyValuePair<string, string>>();
             // The challenge is sent back unchanged so the server can match it to the one it issued

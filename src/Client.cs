@@ -34,7 +34,7 @@ namespace Com.ZalnoVel.Net
                 int index = item.Value.IndexOf("![escape]");
                 if (index == 0)
                 {
-                    postParam += item.Key + "=" + (item.Value).Substring("![escape]".Length);
+                    postParam += item.Key + "=" + item.Value.Substring("![escape]".Length);
                 }
                 else
                 {
