@@ -135,7 +135,7 @@ namespace Com.ZalnoVel.Net
                 }
                 isInternetConditions = true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return isInternetConditions;
