@@ -397,8 +397,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await SearchNewVersionInfo(uid, email, currVersion, url);
                 }
@@ -447,8 +447,8 @@ namespace Com.ZalnoVel.Net
                     if (code == 401)
                     {
                         // 重新获取授权令牌信息。
-                        HttpRes ret2 = await GetSystemToken();
-                        if (ret2.Status == 0)
+                        HttpRes tokenRes = await GetSystemToken();
+                        if (tokenRes.Status == 0)
                         {
                             ret = await ClientGetVersionInfo(clientType);
                         }
@@ -490,8 +490,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await CategoryGetList();
                 }
@@ -540,8 +540,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await CategoryGetBookList(categoryID, level, pageIndex, pageSize);
                 }
@@ -589,8 +589,8 @@ namespace Com.ZalnoVel.Net
            if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await CategoryGetSubCategoryByPID(parentID);
                 }
@@ -630,8 +630,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await ToplistGetTopList();
                 }
@@ -674,8 +674,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await ToplistGetBookList(topListID, pageIndex, pageSize);
                 }
@@ -734,8 +734,8 @@ namespace Com.ZalnoVel.Net
           if (code == 401)
           {
               // 重新获取授权令牌信息。
-              HttpRes ret2 = await GetSystemToken();
-              if (ret2.Status == 0)
+              HttpRes tokenRes = await GetSystemToken();
+              if (tokenRes.Status == 0)
               {
                   ret = await SearchSimpleSearch(key, pageIndex, pageSize,categoryName,subCategoryName,
                       authorName,bookName,copyrightName,bVIP,bookStatus);
@@ -814,8 +814,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await SearchBook(key, scope, pageIndex, pageSize, rpID, billingType, 
                         level, categoryID, bVIP, length, bookType, bookFormat, bookStatus);
@@ -858,8 +858,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await SearchAutoComplete(key);
                 }
@@ -901,8 +901,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await BookGetAllChapterInfo(rpID, bookID, bCompress);
                 }
@@ -950,8 +950,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await BookGetVipchapterInfo(sdId, rpId, bookId, pageIndex, pageSize, bCompress);
                 }
@@ -999,8 +999,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await UserFeedBack(Appid, Sdid, Content);
                 }
@@ -1045,8 +1045,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await BookGetBasicInfo(rpID, bookID);
                 }
@@ -1091,8 +1091,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await BookGetBasicInfoBySDID(rpID, bookID, sdid);
                 }
@@ -1137,8 +1137,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await BookGetBasicInfoList(bookList);
                 }
@@ -1183,8 +1183,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await BookGetChapterListByPageNo(rpID, bookID, pageIndex, pageSize);
                 }
@@ -1229,8 +1229,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await BookGetContentDownKeys(rpID, bookID, chapterIDs, fileType);
                 }
@@ -1277,8 +1277,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await BookGetContentDownURL(rpID,bookID,chapterID,fileType,pageNo);
                 }
@@ -1323,8 +1323,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await GetSNBDownURLs(rpID, bookID, chapterIDs, fileType);
                 }
@@ -1369,8 +1369,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await BookGetContentPackDownURLs(rpID, bookID, chapterIDs, fileType);
                 }
@@ -1415,8 +1415,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await BookGetDownloadInfo(rpID, bookID, fileType, bCompress);
                 }
@@ -1457,8 +1457,8 @@ namespace Com.ZalnoVel.Net
             if (code == 401)
             {
                 // 重新获取授权令牌信息。
-                HttpRes ret2 = await GetSystemToken();
-                if (ret2.Status == 0)
+                HttpRes tokenRes = await GetSystemToken();
+                if (tokenRes.Status == 0)
                 {
                     ret = await BookGetVIPChapterIntegrity(rpID, bookID, bCompress);
                 }

@@ -20,22 +20,22 @@ using static Com.ZalnoVel.Net.Tests.BookstoreFixture;
 namespace Com.ZalnoVel.Net.Tests
 {
     /// <summary>
-    /// One test for each job the library offers (shared/jobs.md), against the bookstore stand-in.
+    /// One test for each thing the library offers its caller, against the bookstore stand-in.
     /// </summary>
     [Collection("bookstore")]
-    public class JobTests
+    public class FeatureTests
     {
         private const string Api = "sdl.Cloudary_OpenApi.";
         private readonly BookstoreFixture fixture;
         private readonly ApiPool pool = ApiPool.Instance;
 
-        public JobTests(BookstoreFixture fixture)
+        public FeatureTests(BookstoreFixture fixture)
         {
             this.fixture = fixture;
         }
 
         [Fact]
-        public async Task Job01_SystemToken()
+        public async Task SystemToken()
         {
             HttpRes first = await pool.GetSystemToken();
             Assert.Equal(0, first.Status);
@@ -57,7 +57,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job02_UserLogin()
+        public async Task UserLogin()
         {
             HttpRes challenge = await pool.GetUserChallenge();
             HttpRes alice = await pool.GetUserToken("alice", "pw-a", (string)challenge.Contents);
@@ -83,7 +83,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job03_DeviceLogin()
+        public async Task DeviceLogin()
         {
             await LogIn("dev");
             ApiPoolData.Instance.LocalSN = "SN-7";
@@ -109,7 +109,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job04_ClientRegistrationAndStatistics()
+        public async Task ClientRegistrationAndStatistics()
         {
             await LogIn("carol");
             HttpRes register = Echo(await pool.ClientConnectRegister("HW-1", "198.51.100.7", true), Api + "client.mobileregister");
@@ -127,7 +127,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job05_VersionCheck()
+        public async Task VersionCheck()
         {
             await LogIn("dave");
             HttpRes info = Echo(await pool.GetVersionInfoByClientType("win10mobile"), Api + "client.getversioninfo");
@@ -146,7 +146,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job06_Categories()
+        public async Task Categories()
         {
             await LogIn("erin");
             Assert.Equal(32, Sent(await pool.CategoryGetList(), Api + "category.getlist")["job_id"].Length);
@@ -168,7 +168,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job07_TopLists()
+        public async Task TopLists()
         {
             await LogIn("fay");
             Sent(await pool.ToplistGetTopList(), Api + "toplist.getlist");
@@ -183,7 +183,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job08_NewestBooks()
+        public async Task NewestBooks()
         {
             await LogIn("gus");
             const string Public = "sdlqidian.qidianapi.toplist.getpulicbooklist";
@@ -199,7 +199,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job09_Search()
+        public async Task Search()
         {
             await LogIn("hal");
             var simple = Sent(await pool.SearchSimpleSearch("dragon", 1, 20, "fantasy", "epic", "Li", "Dragon", "House", true, 2), Api + "search.simplesearch");
@@ -216,7 +216,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job10_BookDetails()
+        public async Task BookDetails()
         {
             await LogIn("ida");
             var one = Sent(await pool.BookGetBasicInfo(1001, 42), Api + "book.getbasicinfo");
@@ -227,7 +227,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job11_ChapterLists()
+        public async Task ChapterLists()
         {
             await LogIn("jon");
             var all = Sent(await pool.BookGetAllChapterInfo(1, 2, true), Api + "book.getallchapterinfo");
@@ -246,7 +246,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job12_ContentDownloadAddresses()
+        public async Task ContentDownloadAddresses()
         {
             await LogIn("kim");
             ApiPoolData.Instance.SN = "SN-12";
@@ -269,7 +269,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job13_FileDownload()
+        public async Task FileDownload()
         {
             File.WriteAllText(Path.Combine(fixture.FilesDir, "long.txt"), "the first, longer chapter text");
             File.WriteAllText(Path.Combine(fixture.FilesDir, "short.txt"), "chapter two");
@@ -291,7 +291,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job14_AutomaticPayment()
+        public async Task AutomaticPayment()
         {
             await LogIn("lee");
             string token = ApiPoolData.Instance.OauthAccessToken;
@@ -318,7 +318,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job15_BuyingChaptersAndBalance()
+        public async Task BuyingChaptersAndBalance()
         {
             await LogIn("max");
             HttpRes multi = Echo(await pool.OrderGetMultiChapterInfo(1, 2, "3,4"), Api + "order.getmultichapterinfo");
@@ -348,7 +348,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job16_Bookshelf()
+        public async Task Bookshelf()
         {
             await LogIn("ned");
             HttpRes added = Echo(await pool.ShelfAdd("u-ned", 11, 12), Api + "shelf.add");
@@ -363,7 +363,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job17_Comments()
+        public async Task Comments()
         {
             await LogIn("oda");
             Assert.Equal("comment-1", Echo(await pool.CommentGetBasicInfo("comment-1"), Api + "comment.getbasicinfo")["commentid"]);
@@ -386,7 +386,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job18_UserInformation()
+        public async Task UserInformation()
         {
             await LogIn("pia");
             Assert.Equal(ApiPoolData.Instance.OauthAccessToken, Echo(await pool.UserGetInfo(), Api + "user.getuserinfo")["oauth_token"]);
@@ -394,7 +394,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job19_Tips()
+        public async Task Tips()
         {
             await LogIn("quin");
             Assert.Equal(ApiPoolData.Instance.OauthAccessToken, Echo(await pool.TipsGetList(), Api + "tips.getlist")["oauth_token"]);
@@ -402,7 +402,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job20_Recommendations()
+        public async Task Recommendations()
         {
             await LogIn("rod");
             HttpRes open = Echo(await pool.RecommandIntellibookList("1_2,3_4", "1", 5, 0, 10), Api + "recommend.intellibooklist");
@@ -412,7 +412,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job21_Feedback()
+        public async Task Feedback()
         {
             await LogIn("sam");
             var feedback = Sent(await pool.UserFeedBack("app-1", "u-sam", "more books"), Api + "client.addusersuggest");
@@ -422,7 +422,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public void Job22_OrderErrorText()
+        public void OrderErrorText()
         {
             Assert.Equal("The balance is too low for any chapter.", HttpError.GetErrorInfo(-20003105));
             Assert.Equal("The book could not be added to the shelf.", HttpError.GetErrorInfo(-20002001));
@@ -430,7 +430,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job23_NetworkMonitoring()
+        public async Task NetworkMonitoring()
         {
             bool online = NetWorkStatus.GetInternetCondition();
             ApiPoolData.Instance.IsGetSystemTokenSuccess = false;
@@ -474,7 +474,7 @@ namespace Com.ZalnoVel.Net.Tests
         }
 
         [Fact]
-        public async Task Job24_ReadingAReply()
+        public async Task ReadingAReply()
         {
             await LogIn("tia");
             HttpRes res = await ApiPool.GetTopListBookList("7", "2", "20");

@@ -7,10 +7,10 @@ using static Com.ZalnoVel.Net.Tests.BookstoreFixture;
 namespace Com.ZalnoVel.Net.Tests
 {
     /// <summary>
-    /// The rules the jobs rest on: tokens and challenges the service did not issue.
+    /// Tokens and challenges the service did not issue.
     /// </summary>
     [Collection("bookstore")]
-    public class RuleTests
+    public class TokenAndChallengeTests
     {
         private readonly ApiPool pool = ApiPool.Instance;
 
