@@ -125,10 +125,10 @@ namespace Com.ZalnoVel.Net
 
             paramMap.Sort(KeyPairSort);
 
-            string signature = GetPostParam(paramMap);
+            string signatureBase = GetPostParam(paramMap);
             
 
-            string hmacSha1 = BCCryptoAlgorithm.HMAC_SHA1_HEX(signature, "YOUR_APP_SECRET");
+            string hmacSha1 = BCCryptoAlgorithm.HMAC_SHA1_HEX(signatureBase, "YOUR_APP_SECRET");
             paramMap.Add(new KeyValuePair<string, string>("oauth_signature", hmacSha1));
 
             try
