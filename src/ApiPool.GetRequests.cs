@@ -14,7 +14,7 @@ namespace Com.ZalnoVel.Net
     {
         public async Task<HttpRes> SystemTokenGetNormal()
         {
-            Client apiClient = new Client();
+            Client client = new Client();
             var req = new List<KeyValuePair<string, string>>();
             req.Add(new KeyValuePair<string, string>("client_id", APP_KEY));
             req.Add(new KeyValuePair<string, string>("client_secret", APP_SECRET_KEY));
@@ -22,7 +22,7 @@ namespace Com.ZalnoVel.Net
 
             // The system token request uses client credentials and therefore cannot go through the
             // OAuth path, since no token exists yet.
-            var httpResponse = await apiClient.PostWithoutOAuth(AP_REQ_URL_AUTH_SYSTEM_TOKEN, req);
+            var httpResponse = await client.PostWithoutOAuth(AP_REQ_URL_AUTH_SYSTEM_TOKEN, req);
             var res = await Parse(httpResponse);
             return res;
         }
